@@ -1,0 +1,162 @@
+// Stand-ins for the four ad SDKs (admob, Heyzap, Unity Ads, StartApp): no ads are fetched.
+// A banner stays up until removed by its name; an interstitial is ready after its load and
+// used up by its show, which writes one line to the log.
+using System;
+using System.Collections.Generic;
+
+namespace admob
+{
+	public class Admob
+	{
+		public delegate void AdmobEventHandler (string eventName, string msg);
+		public event AdmobEventHandler	interstitialEventHandler;
+		public static List<string>		banners = new List<string> ();
+		static Admob					instance = new Admob ();
+		bool							ready;
+
+		public static Admob Instance ()
+		{
+			return instance;
+		}
+
+		public void showNativeBannerRelative (AdSize size, int position, int marginY, string id, string name)
+		{
+			if (!banners.Contains (name))
+				banners.Add (name);
+		}
+
+		public void removeNativeBanner (string name)
+		{
+			banners.Remove (name);
+		}
+
+		public void initAdmob (string bannerId, string interstitialId)
+		{
+		}
+
+		public void loadInterstitial ()
+		{
+			ready = true;
+		}
+
+		public bool isInterstitialReady ()
+		{
+			return ready;
+		}
+
+		// Shown and, as when the user closes it, closed at once.
+		public void showInterstitial ()
+		{
+			if (!ready)
+				return;
+			ready = false;
+			Console.WriteLine ("ad: Admob interstitial");
+			if (interstitialEventHandler != null)
+				interstitialEventHandler (AdmobEvent.onAdClosed, string.Empty);
+		}
+	}
+
+	public class AdSize
+	{
+		public int	width, height;
+
+		public AdSize (int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public class AdPosition
+	{
+		public const int	TOP_CENTER = 1, BOTTOM_CENTER = 2, BOTTOM_LEFT = 3, BOTTOM_RIGHT = 4;
+	}
+
+	public class AdmobEvent
+	{
+		public const string	onAdClosed = "onAdClosed";
+	}
+}
+
+namespace Heyzap
+{
+	public class HeyzapAds
+	{
+		public const int	FLAG_NO_OPTIONS = 0;
+
+		public static void Start (string publisherId, int options)
+		{
+		}
+	}
+
+	public class HZInterstitialAd
+	{
+		static bool	ready;
+
+		public static void Fetch ()
+		{
+			ready = true;
+		}
+
+		public static bool IsAvailable ()
+		{
+			return ready;
+		}
+
+		public static void Show ()
+		{
+			if (ready)
+				Console.WriteLine ("ad: Heyzap interstitial");
+			ready = false;
+		}
+	}
+}
+
+namespace UnityEngine.Advertisements
+{
+	public static class Advertisement
+	{
+		static bool	ready;
+
+		public static void Initialize (string gameId)
+		{
+			ready = true;
+		}
+
+		public static bool IsReady ()
+		{
+			return ready;
+		}
+
+		public static void Show ()
+		{
+			if (ready)
+				System.Console.WriteLine ("ad: Unity Ads interstitial");
+			ready = false;
+		}
+	}
+}
+
+namespace StartApp
+{
+	public static class StartAppWrapper
+	{
+		static bool	ready;
+
+		public static void init ()
+		{
+		}
+
+		public static void loadAd ()
+		{
+			ready = true;
+		}
+
+		public static void showAd ()
+		{
+			if (ready)
+				Console.WriteLine ("ad: StartApp interstitial");
+			ready = false;
+		}
+	}
+}
