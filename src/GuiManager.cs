@@ -59,7 +59,7 @@ public class GuiManager : MonoBehaviour {
 					HZInterstitialAd.Fetch ();
 					adBool = false;
 				}
-				if (Advertisement.IsReady ()) 
+				else if (Advertisement.IsReady ()) 
 				{
 					Advertisement.Show ();
 					adBool = false;
@@ -87,8 +87,7 @@ public class GuiManager : MonoBehaviour {
 				Advertisement.Show ();
 				adBool1 = false;
 			}
-
-			if (HZInterstitialAd.IsAvailable ()) 
+			else if (HZInterstitialAd.IsAvailable ()) 
 			{
 				HZInterstitialAd.Show ();		
 				HZInterstitialAd.Fetch ();

@@ -29,7 +29,7 @@ public class LevelComplete : MonoBehaviour {
 					HZInterstitialAd.Fetch ();
 					adBool = false;
 				}
-				if (Advertisement.IsReady ()) 
+				else if (Advertisement.IsReady ()) 
 				{
 					Advertisement.Show ();
 					adBool = false;
