@@ -33,11 +33,6 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static T FindObjectOfType<T> ()
-		{
-			return Engine.objects.Where (go => go.activeInHierarchy).Select (go => go.GetComponent<T> ()).FirstOrDefault (c => c != null);
-		}
-
 		public override string ToString ()
 		{
 			return name;
