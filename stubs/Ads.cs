@@ -4,6 +4,26 @@
 using System;
 using System.Collections.Generic;
 
+class Interstitial
+{
+	public bool		ready;
+	string			sdk;
+
+	public Interstitial (string sdk)
+	{
+		this.sdk = sdk;
+	}
+
+	public bool Show ()
+	{
+		if (!ready)
+			return false;
+		ready = false;
+		Console.WriteLine ("ad: " + sdk + " interstitial");
+		return true;
+	}
+}
+
 namespace admob
 {
 	public class Admob
@@ -12,7 +32,7 @@ namespace admob
 		public event AdmobEventHandler	interstitialEventHandler;
 		public static List<string>		banners = new List<string> ();
 		static Admob					instance = new Admob ();
-		bool							ready;
+		Interstitial					ad = new Interstitial ("Admob");
 
 		public static Admob Instance ()
 		{
@@ -36,22 +56,18 @@ namespace admob
 
 		public void loadInterstitial ()
 		{
-			ready = true;
+			ad.ready = true;
 		}
 
 		public bool isInterstitialReady ()
 		{
-			return ready;
+			return ad.ready;
 		}
 
 		// Shown and, as when the user closes it, closed at once.
 		public void showInterstitial ()
 		{
-			if (!ready)
-				return;
-			ready = false;
-			Console.WriteLine ("ad: Admob interstitial");
-			if (interstitialEventHandler != null)
+			if (ad.Show () && interstitialEventHandler != null)
 				interstitialEventHandler (AdmobEvent.onAdClosed, string.Empty);
 		}
 	}
@@ -91,23 +107,21 @@ namespace Heyzap
 
 	public class HZInterstitialAd
 	{
-		static bool	ready;
+		static Interstitial	ad = new Interstitial ("Heyzap");
 
 		public static void Fetch ()
 		{
-			ready = true;
+			ad.ready = true;
 		}
 
 		public static bool IsAvailable ()
 		{
-			return ready;
+			return ad.ready;
 		}
 
 		public static void Show ()
 		{
-			if (ready)
-				Console.WriteLine ("ad: Heyzap interstitial");
-			ready = false;
+			ad.Show ();
 		}
 	}
 }
@@ -116,23 +130,21 @@ namespace UnityEngine.Advertisements
 {
 	public static class Advertisement
 	{
-		static bool	ready;
+		static Interstitial	ad = new Interstitial ("Unity Ads");
 
 		public static void Initialize (string gameId)
 		{
-			ready = true;
+			ad.ready = true;
 		}
 
 		public static bool IsReady ()
 		{
-			return ready;
+			return ad.ready;
 		}
 
 		public static void Show ()
 		{
-			if (ready)
-				System.Console.WriteLine ("ad: Unity Ads interstitial");
-			ready = false;
+			ad.Show ();
 		}
 	}
 }
@@ -141,7 +153,7 @@ namespace StartApp
 {
 	public static class StartAppWrapper
 	{
-		static bool	ready;
+		static Interstitial	ad = new Interstitial ("StartApp");
 
 		public static void init ()
 		{
@@ -149,14 +161,12 @@ namespace StartApp
 
 		public static void loadAd ()
 		{
-			ready = true;
+			ad.ready = true;
 		}
 
 		public static void showAd ()
 		{
-			if (ready)
-				Console.WriteLine ("ad: StartApp interstitial");
-			ready = false;
+			ad.Show ();
 		}
 	}
 }

@@ -187,12 +187,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip	clip;
-		public int			plays;
 
 		public void PlayOneShot (AudioClip sound)
 		{
 			clip = sound;
-			plays++;
 		}
 	}
 
@@ -412,12 +410,14 @@ namespace UnityEngine
 			{
 				if (t.by.gameObject.destroyed)
 					timers.Remove (t);
-				else if (t.due <= Time.time && t.routine != null)
+				else if (t.due > Time.time)
+					continue;
+				else if (t.routine != null)
 				{
 					timers.Remove (t);
 					Step (t.by, t.routine);
 				}
-				else if (t.due <= Time.time)
+				else
 				{
 					if (t.rate > 0)
 						t.due += t.rate;
