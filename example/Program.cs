@@ -39,7 +39,7 @@ public class Program
 		Until ("the bus passes the gate", () => Find<Animation> ("Gate1").plays > 0);
 		Until ("the bus reaches the stop", () => Find<Rigidbody> ("Bus").constraints != RigidbodyConstraints.None);
 		Run (3, "3 s later");
-		Until ("four passengers boarded", () => Find<STopPoints> ("Scripts").passIndex == 4 && Humans () == 0);
+		Until ("five passengers boarded", () => Find<STopPoints> ("Scripts").passIndex == 5 && Humans () == 0);
 		Until ("22 s after the stop", () => Find<Animation> ("Door").clip == "doorClose");
 		Run (2.1f, "2 s later");
 		Press (Find<GuiManager> ("Canvas"), "Pause");
@@ -106,8 +106,8 @@ public class Program
 	// Level1 ... Level8: the bus drives along z past the gate to a bus stop, then to the final stop.
 	static void LevelScene ()
 	{
-		GameObject[] passengers = new GameObject[4];
-		for (int i = 0; i < 4; i++)
+		GameObject[] passengers = new GameObject[5];
+		for (int i = 0; i < 5; i++)
 		{
 			passengers [i] = Engine.Prefab (Make ("Passenger" + i));
 			passengers [i].tag = "Human";
@@ -136,8 +136,9 @@ public class Program
 		STopPoints stops = Add<STopPoints> ("Scripts");
 		stops.gameObject.AddComponent<AudioSource> ();
 		stops.shootSound = new AudioClip { name = "door sound" };
-		stops.stopPoints = new Transform[] { Make ("Stop1", null, 0, 40).transform, Make ("FinalStopMark", null, 0, 120).transform };
-		stops.SpawnPoints = new GameObject[] { Make ("StopSpawn", null, 4, 39) };
+		GameObject stop = Make ("Stop1", null, 0, 40), last = Make ("FinalStopMark", null, 0, 120);
+		stops.stopPoints = new Transform[] { stop.transform, last.transform };
+		stops.SpawnPoints = new GameObject[] { Make ("StopSpawn", stop, 4, 39), Make ("FinalSpawn", last, 4, 119) };
 		stops.characters = passengers;
 		stops.Bus = bus.transform;
 		stops.door = door;
@@ -259,7 +260,7 @@ public class Driver : MonoBehaviour
 
 	void Update ()
 	{
-		if (GetComponent<Rigidbody> ().constraints == RigidbodyConstraints.None && stops.gameObject.activeSelf)
+		if (GetComponent<Rigidbody> ().constraints == RigidbodyConstraints.None && stops.gameObject.activeSelf && stops.currentIndex < stops.stopPoints.Length)
 			transform.position = Vector3.MoveTowards (transform.position, stops.stopPoints [stops.currentIndex].position, 4 * Time.deltaTime);
 	}
 }

@@ -46,7 +46,7 @@ public class GuiManager : MonoBehaviour {
 
 		carBody.GetComponent<Renderer> ().material.mainTexture = carColors [currentIndex];
 
-		if (timer <= 0) 
+		if (timer <= 0 && !levelFail.activeSelf) 
 		{
 			admob.Admob.Instance().removeNativeBanner("gamePlay");
 			admob.Admob.Instance().showNativeBannerRelative(new AdSize(550,80),AdPosition.TOP_CENTER,0,"ADMOB_NATIVE_BANNER_ID","fail1");

@@ -68,23 +68,30 @@ public class InBusUnLoad : MonoBehaviour {
 			incoming [0].transform.position = Vector3.MoveTowards (incoming [0].transform.position, nextPos.position, 
 				(2) * Time.deltaTime);
 
-			incoming [1].transform.LookAt (nextPos);
-			incoming [1].transform.position = Vector3.MoveTowards (incoming [1].transform.position, nextPos.position, 
-				(2) * Time.deltaTime);
+			if (incoming.Count > 1) {
+				incoming [1].transform.LookAt (nextPos);
+				incoming [1].transform.position = Vector3.MoveTowards (incoming [1].transform.position, nextPos.position, 
+					(2) * Time.deltaTime);
+			}
 
-			incoming [2].transform.LookAt (nextPos);
-			incoming [2].transform.position = Vector3.MoveTowards (incoming [2].transform.position, nextPos.position, 
-				(2) * Time.deltaTime);
+			if (incoming.Count > 2) {
+				incoming [2].transform.LookAt (nextPos);
+				incoming [2].transform.position = Vector3.MoveTowards (incoming [2].transform.position, nextPos.position, 
+					(2) * Time.deltaTime);
+			}
 
-			incoming [3].transform.LookAt (nextPos);
-			incoming [3].transform.position = Vector3.MoveTowards (incoming [3].transform.position, nextPos.position, 
-				(2) * Time.deltaTime);
+			if (incoming.Count > 3) {
+				incoming [3].transform.LookAt (nextPos);
+				incoming [3].transform.position = Vector3.MoveTowards (incoming [3].transform.position, nextPos.position, 
+					(2) * Time.deltaTime);
+			}
 
 
 			if (DestroyPassenger.count == 4) {
 				foreach (GameObject hi in incoming) {
 					Destroy (hi);
 					gameComplete.SetActive(true);
+					Time.timeScale = 0;
 					completed = true;
 					Invoke ("Clear", 2);
 					toNext = false;

@@ -45,6 +45,7 @@ public class LevelComplete : MonoBehaviour {
 			admob.Admob.Instance().showNativeBannerRelative(new AdSize(360,280),AdPosition.BOTTOM_LEFT,0,
 				"ADMOB_NATIVE_LARGE_ID","com2");
 			levelComplete.SetActive(true);
+			Time.timeScale = 0;
 			InBusUnLoad.completed = true;
 		}
 	}

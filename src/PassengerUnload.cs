@@ -68,5 +68,7 @@ public class PassengerUnload : MonoBehaviour {
 	{
 		Instantiate(passengers [passIndex] ,spawnPoint.transform.position , spawnPoint.transform.rotation);
 		passIndex ++;
+		if (passIndex == passengers.Length)
+			CancelInvoke ("Spawner");
 	}
 }

@@ -41,6 +41,8 @@ public class STopPoints : MonoBehaviour {
 	void Update ()
 	{
 		GameObject[] humans = GameObject.FindGameObjectsWithTag("Human");
+		if (currentIndex == stopPoints.Length)
+			return;
 		distance = Vector3.Distance (Bus.position , stopPoints[currentIndex].position);
        if (distance > 1.5)
        {
@@ -67,7 +69,8 @@ public class STopPoints : MonoBehaviour {
 					hi.transform.LookAt (BusPoint.transform);
 					hi.transform.position = Vector3.MoveTowards (hi.transform.position, BusPoint.transform.position, 1 * Time.deltaTime);
 				
-				Invoke ("IndexAdder", 22);
+				if (!IsInvoking ("IndexAdder"))
+					Invoke ("IndexAdder", 22);
 
 			}
 
@@ -81,7 +84,7 @@ public class STopPoints : MonoBehaviour {
    
 	void CharacterSpawner ()
 	{
-		if (distance >= 1 && distance <= 1.5) {
+		if (distance >= 1 && distance <= 1.5 && endIndex < 5) {
 			Instantiate (characters [passIndex], 
 				SpawnPoints [currentIndex].transform.position,
 				SpawnPoints [currentIndex].transform.rotation);
@@ -91,7 +94,7 @@ public class STopPoints : MonoBehaviour {
 	}
 	void CharacterSpawner2 ()
 	{
-		if (distance >= 1 && distance <= 1.5) {
+		if (distance >= 1 && distance <= 1.5 && endIndex < 5) {
 			Instantiate (characters [passIndex], 
 				inSpawnPoints.transform.position,
 				inSpawnPoints.transform.rotation);
@@ -104,6 +107,7 @@ public class STopPoints : MonoBehaviour {
 		if (close) 
 		{
 			currentIndex ++;
+			CancelInvoke ("CharacterSpawner");
 			door.GetComponent<Animation> ().Play ("doorClose");
 			close = false;
 			passIndex = 0;

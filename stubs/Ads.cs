@@ -1,6 +1,6 @@
 // Stand-ins for the four ad SDKs (admob, Heyzap, Unity Ads, StartApp): no ads are fetched.
-// A banner stays up until removed by its name; an interstitial is ready after its load and
-// used up by its show, which writes one line to the log.
+// Each show puts up one more banner, which stays until removed by its name; an interstitial
+// is ready after its load and used up by its show, which writes one line to the log.
 using System;
 using System.Collections.Generic;
 
@@ -41,13 +41,12 @@ namespace admob
 
 		public void showNativeBannerRelative (AdSize size, int position, int marginY, string id, string name)
 		{
-			if (!banners.Contains (name))
-				banners.Add (name);
+			banners.Add (name);
 		}
 
 		public void removeNativeBanner (string name)
 		{
-			banners.Remove (name);
+			banners.RemoveAll (b => b == name);
 		}
 
 		public void initAdmob (string bannerId, string interstitialId)

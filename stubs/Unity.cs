@@ -118,6 +118,16 @@ namespace UnityEngine
 			Engine.timers.Add (new Engine.Timer { by = this, due = Time.time + time, rate = rate, method = method });
 		}
 
+		public void CancelInvoke (string method)
+		{
+			Engine.timers.RemoveAll (t => t.by == this && t.method == method);
+		}
+
+		public bool IsInvoking (string method)
+		{
+			return Engine.timers.Exists (t => t.by == this && t.method == method);
+		}
+
 		public void StartCoroutine (IEnumerator routine)
 		{
 			Engine.Step (this, routine);
@@ -410,7 +420,7 @@ namespace UnityEngine
 			{
 				if (t.by.gameObject.destroyed)
 					timers.Remove (t);
-				else if (t.due > Time.time)
+				else if (t.due > Time.time || !timers.Contains (t))
 					continue;
 				else if (t.routine != null)
 				{

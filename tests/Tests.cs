@@ -24,6 +24,7 @@ public class Tests
 		Screen.sleepTimeout = 0;
 		Application.LoadLevel ("Test");
 		Console.SetOut (log);
+		Console.SetError (log);
 	}
 
 	static void Load (string level)
@@ -157,7 +158,7 @@ public class Tests
 		Assert.Equal ("117", gui.failTime.text);
 		Assert.False (gui.PausePanel.activeSelf);
 		gui.timer = 0.05f;
-		Engine.Frame (0.1f);
+		Program.Run (1, "");
 		Assert.True (gui.levelFail.activeSelf);
 		Assert.Equal (new[] { "fail1", "fail2" }, Admob.banners);
 		gui.Restart ();
@@ -201,6 +202,7 @@ public class Tests
 	public void AtAStopFourPassengersBoardAndTheBusGoesOn22SecondsLater ()
 	{
 		Application.LoadLevel ("Level1");
+		Program.Find ("FinalStopMark").transform.position = new Vector3 (0, 0, 60);
 		STopPoints stops = Program.Find<STopPoints> ("Scripts");
 		Rigidbody bus = Program.Find<Rigidbody> ("Bus");
 		Animation door = Program.Find<Animation> ("Door");
@@ -212,7 +214,7 @@ public class Tests
 		Assert.True (stops.animCamer.enabled && !stops.rccCam.enabled);
 		Program.Run (3, "");
 		Assert.Equal (1, Program.Humans ());
-		Program.Until ("", () => stops.passIndex == 4 && Program.Humans () == 0);
+		Program.Until ("", () => stops.passIndex == 5 && Program.Humans () == 0);
 		Assert.Equal (0, Program.Humans ());
 		Program.Until ("", () => stops.currentIndex == 1);
 		Assert.InRange (Time.time - stopped, 22, 25);
@@ -220,6 +222,14 @@ public class Tests
 		Assert.Equal (RigidbodyConstraints.None, bus.constraints);
 		Program.Run (2.1f, "");
 		Assert.True (stops.rccCam.enabled && !stops.animCamer.enabled);
+		Program.Until ("", () => bus.constraints != RigidbodyConstraints.None);
+		Program.Run (3, "");
+		Assert.Equal (1, Program.Humans ());
+		Program.Run (10, "");
+		Assert.Equal (1, stops.currentIndex);
+		Program.Until ("", () => stops.currentIndex == 2);
+		Program.Run (1, "");
+		Assert.DoesNotContain ("Exception", log.ToString ());
 	}
 
 	[Theory]
@@ -269,6 +279,11 @@ public class Tests
 		Assert.Equal (1, PlayerPrefs.GetInt ("Lock2"));
 		Assert.Equal (new[] { "com1", "com2" }, Admob.banners);
 		Assert.Single (Ads ());
+		GuiManager gui = Program.Find<GuiManager> ("Canvas");
+		gui.timer = 0.05f;
+		Program.Run (1, "");
+		Assert.False (gui.levelFail.activeSelf);
+		Assert.DoesNotContain ("Exception", log.ToString ());
 	}
 
 	[Theory]
