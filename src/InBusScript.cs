@@ -51,9 +51,9 @@ public class InBusScript : MonoBehaviour {
 
 			if (DestroyPassenger.count == 4) 
 			{
-				foreach (GameObject hi in incoming) 
+				foreach (GameObject passenger in incoming) 
 				{
-					Destroy (hi);
+					Destroy (passenger);
 					Invoke("Clear",2);
 					toNext = false;
 					entered = true;

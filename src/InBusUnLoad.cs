@@ -88,8 +88,8 @@ public class InBusUnLoad : MonoBehaviour {
 
 
 			if (DestroyPassenger.count == 4) {
-				foreach (GameObject hi in incoming) {
-					Destroy (hi);
+				foreach (GameObject passenger in incoming) {
+					Destroy (passenger);
 					gameComplete.SetActive(true);
 					Time.timeScale = 0;
 					completed = true;

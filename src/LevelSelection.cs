@@ -93,10 +93,10 @@ public class LevelSelection : MonoBehaviour {
 		loading.SetActive (true);
 		StartCoroutine (LoadNow (name));
 	}
-	IEnumerator LoadNow(string nam)
+	IEnumerator LoadNow(string name)
 	{
 		yield return new WaitForSeconds (5);
-		Application.LoadLevel(nam);
+		Application.LoadLevel(name);
 		admob.Admob.Instance().removeNativeBanner("levels1");
 		admob.Admob.Instance().removeNativeBanner("levels2");
 		yield return null;

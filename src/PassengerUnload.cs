@@ -35,10 +35,10 @@ public class PassengerUnload : MonoBehaviour {
 			reached = false;
 		}
 
-		foreach (GameObject hu in humans) {
+		foreach (GameObject human in humans) {
 			if (second) {
-				hu.GetComponent<Animation> ().Play ("Move_Walk225");
-				hu.transform.position = Vector3.MoveTowards (hu.transform.position, firstPos.transform.position, (0.5f) * Time.deltaTime);
+				human.GetComponent<Animation> ().Play ("Move_Walk225");
+				human.transform.position = Vector3.MoveTowards (human.transform.position, firstPos.transform.position, (0.5f) * Time.deltaTime);
 
 			}
 			}

@@ -31,9 +31,9 @@ public class STopPoints : MonoBehaviour {
 		close = true;
 		rccCam.enabled = true;
 		animCamer.enabled = false;
-		foreach (Transform hi in stopPoints) 
+		foreach (Transform point in stopPoints) 
 		{
-			hi.gameObject.SetActive (false);
+			point.gameObject.SetActive (false);
 		}
 	}
 
@@ -64,10 +64,10 @@ public class STopPoints : MonoBehaviour {
 				}
 				rccCam.enabled = false;
 				animCamer.enabled = true;
-				foreach (GameObject hi in humans) {
-					hi.GetComponent<Animation> ().Play ("Move_Walk225");
-					hi.transform.LookAt (BusPoint.transform);
-					hi.transform.position = Vector3.MoveTowards (hi.transform.position, BusPoint.transform.position, 1 * Time.deltaTime);
+				foreach (GameObject human in humans) {
+					human.GetComponent<Animation> ().Play ("Move_Walk225");
+					human.transform.LookAt (BusPoint.transform);
+					human.transform.position = Vector3.MoveTowards (human.transform.position, BusPoint.transform.position, 1 * Time.deltaTime);
 				
 				if (!IsInvoking ("IndexAdder"))
 					Invoke ("IndexAdder", 22);
