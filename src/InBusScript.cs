@@ -29,24 +29,24 @@ public class InBusScript : MonoBehaviour {
 		if (toNext) 
 		{
 			incoming [0].transform.LookAt (nextPos [0]);
-			incoming [0].transform.position = Vector3.MoveTowards (incoming [0].transform.position, nextPos [0].position, (2) * Time.deltaTime);
+			incoming [0].transform.position = Vector3.MoveTowards (incoming [0].transform.position, nextPos [0].position, 2 * Time.deltaTime);
 
 			if (incoming.Count > 1) 
 			{
 				incoming [1].transform.LookAt (nextPos [1]);
-				incoming [1].transform.position = Vector3.MoveTowards (incoming [1].transform.position, nextPos [1].position, (2) * Time.deltaTime);
+				incoming [1].transform.position = Vector3.MoveTowards (incoming [1].transform.position, nextPos [1].position, 2 * Time.deltaTime);
 			}
 
 			if (incoming.Count > 2) 
 			{
 				incoming [2].transform.LookAt (nextPos [0]);
-				incoming [2].transform.position = Vector3.MoveTowards (incoming [2].transform.position, nextPos [0].position, (2) * Time.deltaTime);
+				incoming [2].transform.position = Vector3.MoveTowards (incoming [2].transform.position, nextPos [0].position, 2 * Time.deltaTime);
 			}
 
 			if (incoming.Count > 3) 
 			{
 				incoming [3].transform.LookAt (nextPos [1]);
-				incoming [3].transform.position = Vector3.MoveTowards (incoming [3].transform.position, nextPos [1].position, (2) * Time.deltaTime);
+				incoming [3].transform.position = Vector3.MoveTowards (incoming [3].transform.position, nextPos [1].position, 2 * Time.deltaTime);
 			}
 
 			if (DestroyPassenger.count == 4) 

@@ -66,24 +66,24 @@ public class InBusUnLoad : MonoBehaviour {
 			
 			incoming [0].transform.LookAt (nextPos);
 			incoming [0].transform.position = Vector3.MoveTowards (incoming [0].transform.position, nextPos.position, 
-				(2) * Time.deltaTime);
+				2 * Time.deltaTime);
 
 			if (incoming.Count > 1) {
 				incoming [1].transform.LookAt (nextPos);
 				incoming [1].transform.position = Vector3.MoveTowards (incoming [1].transform.position, nextPos.position, 
-					(2) * Time.deltaTime);
+					2 * Time.deltaTime);
 			}
 
 			if (incoming.Count > 2) {
 				incoming [2].transform.LookAt (nextPos);
 				incoming [2].transform.position = Vector3.MoveTowards (incoming [2].transform.position, nextPos.position, 
-					(2) * Time.deltaTime);
+					2 * Time.deltaTime);
 			}
 
 			if (incoming.Count > 3) {
 				incoming [3].transform.LookAt (nextPos);
 				incoming [3].transform.position = Vector3.MoveTowards (incoming [3].transform.position, nextPos.position, 
-					(2) * Time.deltaTime);
+					2 * Time.deltaTime);
 			}
 
 

@@ -38,7 +38,7 @@ public class PassengerUnload : MonoBehaviour {
 		foreach (GameObject human in humans) {
 			if (second) {
 				human.GetComponent<Animation> ().Play ("Move_Walk225");
-				human.transform.position = Vector3.MoveTowards (human.transform.position, firstPos.transform.position, (0.5f) * Time.deltaTime);
+				human.transform.position = Vector3.MoveTowards (human.transform.position, firstPos.transform.position, 0.5f * Time.deltaTime);
 
 			}
 			}
