@@ -11,8 +11,8 @@ public class ControlesScript : MonoBehaviour {
 	{
 		reverseImg.SetActive (false);
 		forwardImg.SetActive (true);
-		accelator.gameObject.SetActive (true);
-		reversepadal.gameObject.SetActive (false);
+		accelator.SetActive (true);
+		reversepadal.SetActive (false);
 	}
 
 	void Start () 

@@ -74,11 +74,10 @@ public class MainMenu : MonoBehaviour {
 
 	void AdClose(string eventName , string msg)
 	{
-		Admob admob = Admob.Instance();
 		if(eventName == AdmobEvent.onAdClosed)
 		{
 			timer = -1;
-			admob.loadInterstitial();
+			Admob.Instance().loadInterstitial();
 		}
 	}
 }
