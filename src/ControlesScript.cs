@@ -17,7 +17,7 @@ public class ControlesScript : MonoBehaviour {
 
 	void Start () 
 	{
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	void Update () 
 	{

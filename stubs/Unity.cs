@@ -306,6 +306,11 @@ namespace UnityEngine
 		public static int	sleepTimeout;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int	NeverSleep = -1;
+	}
+
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, int>	ints = new Dictionary<string, int> ();
